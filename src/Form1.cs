@@ -2364,5 +2364,31 @@ namespace BriviRex
 		private void LeaveCell(object sender, System.Windows.Forms.DataGridViewCellEventArgs e)
 		{
 		}
+		
+		private void ResizeGridView(object sender, System.EventArgs e)
+		{
+			int total, done, given, share;
+			
+			total = 0;
+			done = 0;
+			given = 0;
+			
+			// Each visible column takes a share of the client width in proportion to its
+			// MinimumWidth, never less than it. The running sums hand out every pixel.
+			foreach (DataGridViewColumn column in dataGridView1.Columns)
+			{
+				if (column.Visible) { total += column.MinimumWidth; }
+			}
+			
+			foreach (DataGridViewColumn column in dataGridView1.Columns)
+			{
+				if (!column.Visible) { continue; }
+				
+				done += column.MinimumWidth;
+				share = dataGridView1.ClientSize.Width*done/total - given;
+				given += share;
+				column.Width = Math.Max(share, column.MinimumWidth);
+			}
+		}
 	}
 }

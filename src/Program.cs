@@ -1,0 +1,18 @@
+using System;
+using System.Windows.Forms;
+
+
+namespace BriviRex
+{
+	public class Program
+	{
+		/// <summary>
+		/// The main entry point for the application.
+		/// </summary>
+		[STAThread]
+		static void Main()
+		{
+			Application.Run(new Form1());
+		}
+	}
+}
