@@ -1791,6 +1791,13 @@ namespace BriviRex
 							}
 						}
 						
+						// In absolute mode the target, level 1, is the next level when every item
+						// already stands at the same level.
+						if (checkBox1.Checked == false && sFil > 1)
+						{
+							sFil = 1;
+						}
+						
 						double needCost = 0;
 						double needVol = 0;
 						
@@ -1994,6 +2001,13 @@ namespace BriviRex
 								{
 									double maxes, minGets, maxEnd;
 									
+									// With no earlier round, the previous top group is this one.
+									if (prevTopCost == 0)
+									{
+										prevTopCost = topCost;
+										prevTopVol = topVol;
+									}
+									
 									maxes = iskLeft/prevTopCost;
 									minGets = spaceLeft/prevTopVol;
 									
@@ -2182,6 +2196,13 @@ namespace BriviRex
 							{
 								sFil = (double)isRequired[i];
 							}
+						}
+						
+						// In absolute mode the target, level 1, is the next level when every item
+						// already stands at the same level.
+						if (checkBox1.Checked == false && sFil > 1)
+						{
+							sFil = 1;
 						}
 						
 						double needCost = 0;
