@@ -1559,6 +1559,7 @@ namespace BriviRex
 			ratio = new ArrayList();
 			startAmounts = new ArrayList();
 			startRatio = new ArrayList();
+			double ratios = 0;
 			
 			for (int i = 0; i < dataGridView1.Rows.Count; i++)
 			{
@@ -1571,6 +1572,7 @@ namespace BriviRex
 				vols.Add(getAbsDoubleValue((string)current.Cells[1].Value));
 				vals.Add(getAbsDoubleValue((string)current.Cells[2].Value));
 				ratio.Add(getAbsDoubleValue((string)current.Cells[3].Value));
+				ratios += (double)ratio[i];
 				
 				startAmounts.Add(getAbsDoubleValue((string)current.Cells[4].Value));
 				
@@ -1588,7 +1590,9 @@ namespace BriviRex
 			}
 			
 			//divide by zero review
-			if (costs == 0 || vole == 0)
+			// With every balance at 0, relative mode still spreads the money and space by
+			// ratio, so it goes on while any item has a ratio.
+			if ((costs == 0 || vole == 0) && (checkBox1.Checked == false || ratios == 0))
 			{
 				return;
 			}

@@ -261,6 +261,8 @@ namespace BriviRex
 				Assert.Equal("10 30 | 100% 100% | 40 40", Bought(Compute(scheme, "100", "40", "1", "A/1/1/1/10", "B/1/1/2/10")));
 			}
 			Assert.Equal("0 40 | 40% 100% | 40 40", Bought(Compute("Fullest", "100", "40", "1", "A/1/1/1/10", "B/1/1/2/10")));
+			// nothing held yet: every balance is 0 and the money still goes by ratio
+			Assert.Equal("10 20 | 100% 100% | 30 30", Bought(Compute("Balanced", "100", "30", "1", "A/1/1/1/0", "B/1/1/2/0")));
 			
 			// Fullest, money binding once the group has widened
 			Assert.Equal("3 33 13", Column(Compute("Fullest", "80", "600", "1", "A/1/10/1/10", "B/2/10/1/0", "C/1/20/1/0"), 7));
