@@ -618,10 +618,8 @@ namespace BriviRex
 		private double getDoubleValue(string text)
 		{
 			double val;
-			Exception e;
 			
 			string textValue = null;
-			e = null;
 			
 			textValue = removeCommas(text);
 			val = 0;
@@ -630,10 +628,8 @@ namespace BriviRex
 			{
 				val = Convert.ToDouble(textValue);
 			}
-			catch (Exception ee)
+			catch (Exception)
 			{
-				e = ee;
-				string msg = e.Message;
 			}
 			return val;
 		}
@@ -712,11 +708,9 @@ namespace BriviRex
 		{
 			string converted;
 			double converter;
-			Exception exRef;
 			
 			string text = null;
 			converted = null;
-			exRef = null;
 			
 			// The box is reformatted to two decimals without a sign. Zero or unparsable input is
 			// marked maroon, and unparsable text is left as typed.
@@ -736,11 +730,8 @@ namespace BriviRex
 					((TextBox)sender).BackColor = Color.Black;
 				}
 			}
-			catch (Exception e1)
+			catch (Exception)
 			{
-				exRef = e1;
-				string msg = exRef.Message;
-				
 				((TextBox)sender).BackColor = Color.Maroon;
 				return;
 			}
@@ -753,7 +744,6 @@ namespace BriviRex
 			DataGridViewCell cell = null;
 			string d = null;
 			double result;
-			Exception exRef = null;
 			// Grid column names do not follow display order. Column2 is Value (2 decimals),
 			// Column3 is Ratio (6 decimals) and Column4 is Current Amount (whole units). Only
 			// Value is marked when it is 0.
@@ -791,11 +781,8 @@ namespace BriviRex
 						cell.Style.BackColor = Color.Maroon;
 					}
 				}
-				catch (Exception e1)
+				catch (Exception)
 				{
-					exRef = e1;
-					string msg = exRef.Message;
-					
 					cell.Style.BackColor = Color.Maroon;
 				}
 			}
@@ -827,7 +814,6 @@ namespace BriviRex
 						//get cargo space
 						string full = null;
 						string amt = null;
-						Exception exRef = null;
 						
 						// 16 is the length of "Available Cargo:", so the rest of the line is the
 						// number.
@@ -840,10 +826,8 @@ namespace BriviRex
 							amount = Convert.ToDouble(amt);
 							textBox51.BackColor = Color.Black;
 						}
-						catch (Exception e)
+						catch (Exception)
 						{
-							exRef = e;
-							string msg = exRef.Message;
 							textBox51.BackColor = Color.Maroon;
 						}
 						
@@ -854,7 +838,6 @@ namespace BriviRex
 						//get isk
 						string full = null;
 						string amt = null;
-						Exception exRef = null;
 						
 						// 14 is the length of "Available ISK:".
 						full = s.Substring(14);
@@ -866,10 +849,8 @@ namespace BriviRex
 							amount = Convert.ToDouble(amt);
 							textBox1.BackColor = Color.Black;
 						}
-						catch (Exception e)
+						catch (Exception)
 						{
-							exRef = e;
-							string msg = exRef.Message;
 							textBox1.BackColor = Color.Maroon;
 						}
 						textBox1.Text = absConvertToString(amt, 2);
@@ -950,7 +931,6 @@ namespace BriviRex
 						
 						string tvol = null;
 						double dat;
-						Exception exRef = null;
 						tvol = removeCommas(vol);
 						dat = 0;
 						
@@ -965,11 +945,8 @@ namespace BriviRex
 								continue;
 							}
 						}
-						catch (Exception e)
+						catch (Exception)
 						{
-							exRef = e;
-							string msg = exRef.Message;
-							
 							System.Windows.Forms.MessageBox.Show("The entry for \""+name+"\" in the config file had a bad value for volume \""+vol+"\". This item is being excluded.", "Improperly formatted data", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 							continue;							
 						}
@@ -993,11 +970,8 @@ namespace BriviRex
 								c3.Style.BackColor = Color.Maroon;
 							}
 						}
-						catch (Exception e)
+						catch (Exception)
 						{
-							exRef = e;
-							string msg = exRef.Message;
-							
 							c3.Style.BackColor = Color.Maroon;
 						}
 						c3.Value = absConvertToString(tval, 2);
@@ -1011,11 +985,8 @@ namespace BriviRex
 							dat = Convert.ToDouble(tratio);
 							c4.Style.BackColor = Color.Black;
 						}
-						catch (Exception e)
+						catch (Exception)
 						{
-							exRef = e;
-							string msg = exRef.Message;
-							
 							c4.Style.BackColor = Color.Maroon;
 						}
 						c4.Value = absConvertToString(tratio, 6);
@@ -1029,11 +1000,8 @@ namespace BriviRex
 							dat = Convert.ToDouble(tamt);
 							c5.Style.BackColor = Color.Black;
 						}
-						catch (Exception e)
+						catch (Exception)
 						{
-							exRef = e;
-							string msg = exRef.Message;
-							
 							c5.Style.BackColor = Color.Maroon;
 						}
 						c5.Value = absConvertToString(tamt, 0);
@@ -1068,12 +1036,8 @@ namespace BriviRex
 				
 				r.Close();
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				Exception exRef = null;
-				exRef = e;
-				string msg = exRef.Message;
-				
 				//something happened in the above it probably doesn't exist
 				System.IO.StreamWriter w = new StreamWriter("BT_Shipper.ini");
 				w.WriteLine("////////////////////////////////////////////////////////////////////////////");
@@ -1204,10 +1168,9 @@ namespace BriviRex
 							}
 						}
 					}
-					catch (Exception e)
+					catch (Exception)
 					{
 						//the given data is bad
-						string msg = e.Message;
 						isValid = false;
 						break;
 					}
@@ -1432,9 +1395,8 @@ namespace BriviRex
 					return; //no cargospace
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				string msg = ex.Message;
 				return;
 			}
 			
@@ -1448,9 +1410,8 @@ namespace BriviRex
 					return;
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				string msg = ex.Message;
 				return;
 			}
 			
