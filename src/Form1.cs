@@ -558,9 +558,7 @@ namespace BriviRex
 		#region my functions
 		private string removeCommas(string commas)
 		{
-			string s = null;
-			s = commas.Replace(",", "");
-			return s;
+			return commas.Replace(",", "");
 		}
 		
 		private string addCommas(string number)
@@ -587,7 +585,6 @@ namespace BriviRex
 			int r = indexDecimal % 3;
 			int chunk = indexDecimal/3;
 			
-			withCommas = "";
 			withCommas = number.Substring(0, r);
 			
 			for (int i = 0; i < chunk; i++)
@@ -619,9 +616,7 @@ namespace BriviRex
 		{
 			double val;
 			
-			string textValue = null;
-			
-			textValue = removeCommas(text);
+			string textValue = removeCommas(text);
 			val = 0;
 			
 			try
@@ -639,9 +634,7 @@ namespace BriviRex
 		/// </summary>
 		private string absConvertToString(string number, int decimalPlaces)
 		{
-			string s = null;
-			
-			s = removeCommas(number);
+			string s = removeCommas(number);
 			
 			if (s.StartsWith("-")) { s = s.Substring(1); }
 			
@@ -654,10 +647,7 @@ namespace BriviRex
 		{
 			string halfWay;
 			int length;
-			string given = null;
-			
-			halfWay = null;
-			given = removeCommas(number);
+			string given = removeCommas(number);
 			
 			bool negative = false;
 			if (given.StartsWith("-"))
@@ -709,12 +699,9 @@ namespace BriviRex
 			string converted;
 			double converter;
 			
-			string text = null;
-			converted = null;
-			
 			// The box is reformatted to two decimals without a sign. Zero or unparsable input is
 			// marked maroon, and unparsable text is left as typed.
-			text = removeCommas( ((TextBox)sender).Text);
+			string text = removeCommas( ((TextBox)sender).Text);
 			converted = absConvertToString(text, 2);
 			
 			converter = 0;
@@ -857,8 +844,7 @@ namespace BriviRex
 					}
 					else if (s.StartsWith("Relative:"))
 					{
-						string taken = null;
-						taken = s.Substring(9);
+						string taken = s.Substring(9);
 						
 						// Any value other than exactly "0" turns relative mode on.
 						if (string.Compare(taken, "0") == 0)
@@ -1191,14 +1177,6 @@ namespace BriviRex
 			ArrayList startAmounts, startRatio;
 			ArrayList amtRatio;
 			
-			amounts = null;
-			items = null;
-			vols = null;
-			vals = null;
-			ratio = null;
-			
-			amtRatio = null;
-			
 			textBox52.Text = "";
 			textBox53.Text = "";
 			textBox54.Text = "";
@@ -1341,7 +1319,6 @@ namespace BriviRex
 					
 					//balance
 					top2 = top*bL;
-					b = 0;
 					if (topi == i || (double)amtRatio[i] == -1 || top == 0)
 					{
 						b = 0;
