@@ -1174,7 +1174,7 @@ namespace BriviRex
 		private void button2_Click(object sender, System.EventArgs e)
 		{
 			ArrayList amounts, items, vols, vals, ratio;
-			ArrayList startAmounts, startRatio;
+			ArrayList startAmounts, balances;
 			ArrayList amtRatio;
 			
 			textBox52.Text = "";
@@ -1184,17 +1184,17 @@ namespace BriviRex
 			textBox56.Text = "";
 			textBox57.Text = "";
 			
-			DataGridViewRow dummy, temp, currency;
+			DataGridViewRow cleared, temp, itemRow;
 			
 			// Old results are cleared first, so a run that returns early never leaves stale
 			// numbers.
 			for (int i = 0; i < dataGridView1.Rows.Count; i++)
 			{
-				dummy = dataGridView1.Rows[i];
-				dummy.Cells[5].Value = "";
-				dummy.Cells[6].Value = "";
-				dummy.Cells[7].Value = "";
-				dummy.Cells[8].Value = "";
+				cleared = dataGridView1.Rows[i];
+				cleared.Cells[5].Value = "";
+				cleared.Cells[6].Value = "";
+				cleared.Cells[7].Value = "";
+				cleared.Cells[8].Value = "";
 			}
 			
 			for (int i = 0; i < dataGridView1.Rows.Count; i++)
@@ -1224,18 +1224,18 @@ namespace BriviRex
 			
 			if (!checkBox1.Checked)
 			{
-				DataGridViewRow cuse;
+				DataGridViewRow row;
 				
 				//the amount it yields is based off of ratio of it to 100%
 				for (int i = 0; i < dataGridView1.Rows.Count; i++)
 				{
-					cuse = dataGridView1.Rows[i];
+					row = dataGridView1.Rows[i];
 					double a, graduated;
 					double b, bL;
-					string traverser;
+					string percent;
 					
-					a = getAbsDoubleValue((string)cuse.Cells[4].Value);
-					b = getAbsDoubleValue((string)cuse.Cells[3].Value);
+					a = getAbsDoubleValue((string)row.Cells[4].Value);
+					b = getAbsDoubleValue((string)row.Cells[3].Value);
 					
 					graduated = 100;
 					if (b != 0)
@@ -1251,14 +1251,14 @@ namespace BriviRex
 					// becomes 66.66.
 					graduated = (long)(graduated*100)/100.0;
 					
-					traverser = absConvertToString(System.Convert.ToString(graduated), 2);
-					traverser = traverser+"%";
-					cuse.Cells[5].Value = traverser;				
+					percent = absConvertToString(System.Convert.ToString(graduated), 2);
+					percent = percent+"%";
+					row.Cells[5].Value = percent;				
 					
 					//balance
 					bL = b - a;
 					
-					cuse.Cells[6].Value = convertToString(System.Convert.ToString(bL), 0);
+					row.Cells[6].Value = convertToString(System.Convert.ToString(bL), 0);
 				}
 			}
 			else
@@ -1278,33 +1278,33 @@ namespace BriviRex
 				{
 					aref = dataGridView1.Rows[i];
 					
-					double var = -1;
+					double level = -1;
 					if (getAbsDoubleValue((string)aref.Cells[3].Value) != 0)
 					{
 						// In relative mode each item's level is current/ratio. The item with the
 						// highest level is 100%, and the other items are measured against it.
 						// Ratio 0 gives -1, and such an item shows 100% with a balance of 0.
-						var = getAbsDoubleValue((string)aref.Cells[4].Value)/getAbsDoubleValue((string)aref.Cells[3].Value); //Item / Ratio
+						level = getAbsDoubleValue((string)aref.Cells[4].Value)/getAbsDoubleValue((string)aref.Cells[3].Value); //Item / Ratio
 					}
 					
 					// With >=, a later row wins a tie for the top level.
-					if (var >= top)
+					if (level >= top)
 					{
-						top = var;
+						top = level;
 						topi = i;
 					}
-					amtRatio.Add(var);
+					amtRatio.Add(level);
 				}
 				
 				// second loop: get percentages off ratio to biggest ratio
 				for (int i = 0; i < dataGridView1.Rows.Count; i++)
 				{
-					double rat, bL, graduated, top2, b;
-					string traverser;
+					double amount, itemRatio, graduated, target, balance;
+					string percent;
 					
 					aref = dataGridView1.Rows[i];
-					rat = getAbsDoubleValue((string)aref.Cells[4].Value);
-					bL = getAbsDoubleValue((string)aref.Cells[3].Value);
+					amount = getAbsDoubleValue((string)aref.Cells[4].Value);
+					itemRatio = getAbsDoubleValue((string)aref.Cells[3].Value);
 					graduated = 100;
 					if (top != 0 && (double)amtRatio[i] != -1 && topi != i)
 					{
@@ -1313,22 +1313,22 @@ namespace BriviRex
 					
 					graduated = (long)(graduated*100)/100.0;
 					
-					traverser = absConvertToString(System.Convert.ToString(graduated), 2);
-					traverser = traverser+"%";
-					aref.Cells[5].Value = traverser;
+					percent = absConvertToString(System.Convert.ToString(graduated), 2);
+					percent = percent+"%";
+					aref.Cells[5].Value = percent;
 					
 					//balance
-					top2 = top*bL;
+					target = top*itemRatio;
 					if (topi == i || (double)amtRatio[i] == -1 || top == 0)
 					{
-						b = 0;
+						balance = 0;
 					}
 					else
 					{
-						b = top2 - rat;
+						balance = target - amount;
 					}
 					
-					aref.Cells[6].Value = convertToString(System.Convert.ToString(b), 0);
+					aref.Cells[6].Value = convertToString(System.Convert.ToString(balance), 0);
 				}
 			}
 			
@@ -1358,15 +1358,15 @@ namespace BriviRex
 			textBox55.Text = absConvertToString(System.Convert.ToString(vole), 0);
 			
 			double limitVol, limitVal;
-			string group1, group2;
+			string cargoText, iskText;
 			
 			// Buying needs positive cargo space and money. If either is zero, negative or
 			// unparsable, the run stops after the balance columns and before the file is saved.
-			group1  = removeCommas(textBox51.Text);
+			cargoText  = removeCommas(textBox51.Text);
 			limitVol = 0;
 			try
 			{
-				limitVol = Convert.ToDouble(group1);
+				limitVol = Convert.ToDouble(cargoText);
 				if (limitVol <= 0)
 				{
 					return; //no cargospace
@@ -1377,11 +1377,11 @@ namespace BriviRex
 				return;
 			}
 			
-			group2  = removeCommas(textBox1.Text);
+			iskText  = removeCommas(textBox1.Text);
 			limitVal = 0;
 			try
 			{
-				limitVal = Convert.ToDouble(group2);
+				limitVal = Convert.ToDouble(iskText);
 				if (limitVal <= 0)
 				{
 					return;
@@ -1441,9 +1441,9 @@ namespace BriviRex
 				
 				for (int j = 0; j < dataGridView1.Rows.Count; j++)
 				{
-					currency = dataGridView1.Rows[j];
+					itemRow = dataGridView1.Rows[j];
 					
-					string item = (string)currency.Cells[0].Value;
+					string item = (string)itemRow.Cells[0].Value;
 					for (int i = 0; i < lines.Count; i++)
 					{
 						string primer;
@@ -1465,7 +1465,7 @@ namespace BriviRex
 							// Cells 1 to 4 are volume, value, ratio and current amount. This is
 							// the same Name/Volume/Value/Ratio/CurrentAmount order the loader
 							// reads.
-							string composite = ""+item+"/"+currency.Cells[1].Value+"/"+currency.Cells[2].Value+"/"+currency.Cells[3].Value+"/"+currency.Cells[4].Value;
+							string composite = ""+item+"/"+itemRow.Cells[1].Value+"/"+itemRow.Cells[2].Value+"/"+itemRow.Cells[3].Value+"/"+itemRow.Cells[4].Value;
 							lines[i] = composite;
 							break;
 						}
@@ -1496,7 +1496,7 @@ namespace BriviRex
 			vals = new ArrayList();
 			ratio = new ArrayList();
 			startAmounts = new ArrayList();
-			startRatio = new ArrayList();
+			balances = new ArrayList();
 			double ratios = 0;
 			
 			for (int i = 0; i < dataGridView1.Rows.Count; i++)
@@ -1514,16 +1514,16 @@ namespace BriviRex
 				
 				startAmounts.Add(getAbsDoubleValue((string)current.Cells[4].Value));
 				
-				// startRatio holds the positive balance of each item, or 0 when the item is
+				// balances holds the positive balance of each item, or 0 when the item is
 				// already over target. The schemes buy against this.
 				double c = getDoubleValue((string)current.Cells[6].Value);
 				if (c < 0)
 				{
-					startRatio.Add(0d);
+					balances.Add(0d);
 				}
 				else
 				{
-					startRatio.Add(c);
+					balances.Add(c);
 				}
 			}
 			
@@ -1567,9 +1567,9 @@ namespace BriviRex
 					
 					for (int i = 0; i < amounts.Count; i++)
 					{
-						amounts[i] = (double)startRatio[i];
-						cst += (double)startRatio[i]*(double)vals[i];
-						vl += (double)startRatio[i]*(double)vols[i];
+						amounts[i] = (double)balances[i];
+						cst += (double)balances[i]*(double)vals[i];
+						vl += (double)balances[i]*(double)vols[i];
 					}
 					
 					double spaceLeft, iskLeft, m, mx;
@@ -1614,7 +1614,7 @@ namespace BriviRex
 				{
 					for (int i = 0; i < amounts.Count; i++)
 					{
-						amounts[i] = (double)amounts[i] + mn*(double)startRatio[i];
+						amounts[i] = (double)amounts[i] + mn*(double)balances[i];
 					}
 				}
 			}
@@ -1643,9 +1643,9 @@ namespace BriviRex
 					//we can fill every order fully
 					for (int i = 0; i < amounts.Count; i++)
 					{
-						amounts[i] = (double)startRatio[i];
-						cst = cst + (double)startRatio[i]*(double)vals[i];
-						vl = vl + (double)startRatio[i]*(double)vols[i];
+						amounts[i] = (double)balances[i];
+						cst = cst + (double)balances[i]*(double)vals[i];
+						vl = vl + (double)balances[i]*(double)vols[i];
 					}
 					
 					double spaceLeft, iskLeft, mnsp, mnis;
@@ -1689,7 +1689,7 @@ namespace BriviRex
 					// This is fill levelling. The level of an item is (bought + current) / ratio.
 					// In absolute mode the level is capped at 1, so an item already at its target
 					// is not raised further. Items with ratio 0 are marked -1 and never take part.
-					ArrayList isRequired = new ArrayList();
+					ArrayList levels = new ArrayList();
 					double mFil = double.MaxValue;
 					
 					for (int i = 0; i < dataGridView1.Rows.Count; i++)
@@ -1709,7 +1709,7 @@ namespace BriviRex
 							if (fills < mFil && fills != -1) { mFil = fills; }
 						}
 						
-						isRequired.Add(fills);
+						levels.Add(fills);
 					}
 					
 					if (mFil == double.MaxValue)
@@ -1727,9 +1727,9 @@ namespace BriviRex
 						
 						for (int i = 0; i < dataGridView1.Rows.Count; i++)
 						{
-							if ((double)isRequired[i] != mFil && (double)isRequired[i] < sFil && (double)isRequired[i] != -1)
+							if ((double)levels[i] != mFil && (double)levels[i] < sFil && (double)levels[i] != -1)
 							{
-								sFil = (double)isRequired[i];
+								sFil = (double)levels[i];
 							}
 						}
 						
@@ -1745,7 +1745,7 @@ namespace BriviRex
 						
 						for (int i = 0; i < dataGridView1.Rows.Count; i++)
 						{
-							if ((double)isRequired[i] == -1 || (double)isRequired[i] >= sFil) { continue; }
+							if ((double)levels[i] == -1 || (double)levels[i] >= sFil) { continue; }
 							
 							// The level is recomputed from amounts because earlier passes have
 							// already raised some items.
@@ -1774,7 +1774,7 @@ namespace BriviRex
 						{
 							for (int i = 0; i < dataGridView1.Rows.Count; i++)
 							{
-								if ((double)isRequired[i] == -1 || (double)isRequired[i] >= sFil) { continue; }
+								if ((double)levels[i] == -1 || (double)levels[i] >= sFil) { continue; }
 								
 								double rat = ((double)amounts[i] + (double)startAmounts[i])/(double)ratio[i];
 								double rat2 = sFil - rat;
@@ -1786,7 +1786,7 @@ namespace BriviRex
 								vl = vl + (double)vols[i] * fill;
 								// Items raised to sFil join the level group, so the next pass
 								// looks for the next higher level.
-								isRequired[i] = sFil;
+								levels[i] = sFil;
 							}
 
 							mFil = sFil;
@@ -1795,7 +1795,7 @@ namespace BriviRex
 						{
 							for (int i = 0; i < dataGridView1.Rows.Count; i++)
 							{
-								if ((double)isRequired[i] == -1 || (double)isRequired[i] >= sFil) { continue; }
+								if ((double)levels[i] == -1 || (double)levels[i] >= sFil) { continue; }
 								
 								double rat = ((double)amounts[i] + (double)startAmounts[i])/(double)ratio[i];
 								double rat2 = sFil - rat;
@@ -1836,9 +1836,9 @@ namespace BriviRex
 					//we can fill every order fully
 					for (int i = 0; i < amounts.Count; i++)
 					{
-						amounts[i] = (double)startRatio[i];
-						cst = cst + (double)startRatio[i]*(double)vals[i];
-						vle = vle + (double)startRatio[i]*(double)vols[i];
+						amounts[i] = (double)balances[i];
+						cst = cst + (double)balances[i]*(double)vals[i];
+						vle = vle + (double)balances[i]*(double)vols[i];
 					}
 					
 					if (checkBox1.Checked)
@@ -2100,7 +2100,7 @@ namespace BriviRex
 				{
 					// This is the same fill levelling as in Priority, tracked with vle instead of
 					// vl.
-					ArrayList isRequired = new ArrayList();
+					ArrayList levels = new ArrayList();
 					double mFil = double.MaxValue;
 					
 					for (int i = 0; i < dataGridView1.Rows.Count; i++)
@@ -2120,7 +2120,7 @@ namespace BriviRex
 							if (fills < mFil && fills != -1) { mFil = fills; }
 						}
 						
-						isRequired.Add(fills);
+						levels.Add(fills);
 					}
 					
 					if (mFil == double.MaxValue)
@@ -2134,9 +2134,9 @@ namespace BriviRex
 						
 						for (int i = 0; i < dataGridView1.Rows.Count; i++)
 						{
-							if ((double)isRequired[i] != mFil && (double)isRequired[i] < sFil && (double)isRequired[i] != -1)
+							if ((double)levels[i] != mFil && (double)levels[i] < sFil && (double)levels[i] != -1)
 							{
-								sFil = (double)isRequired[i];
+								sFil = (double)levels[i];
 							}
 						}
 						
@@ -2152,7 +2152,7 @@ namespace BriviRex
 						
 						for (int i = 0; i < dataGridView1.Rows.Count; i++)
 						{
-							if ((double)isRequired[i] == -1 || (double)isRequired[i] >= sFil) { continue; }
+							if ((double)levels[i] == -1 || (double)levels[i] >= sFil) { continue; }
 							
 							double rat = ((double)amounts[i] + (double)startAmounts[i])/(double)ratio[i];
 							double rat2 = sFil - rat;
@@ -2179,7 +2179,7 @@ namespace BriviRex
 						{
 							for (int i = 0; i < dataGridView1.Rows.Count; i++)
 							{
-								if ((double)isRequired[i] == -1 || (double)isRequired[i] >= sFil) { continue; }
+								if ((double)levels[i] == -1 || (double)levels[i] >= sFil) { continue; }
 								
 								double rat = ((double)amounts[i] + (double)startAmounts[i])/(double)ratio[i];
 								double rat2 = sFil - rat;
@@ -2189,7 +2189,7 @@ namespace BriviRex
 								
 								cst = cst + (double)vals[i] * fill;
 								vle = vle + (double)vols[i] * fill;
-								isRequired[i] = sFil;
+								levels[i] = sFil;
 							}
 
 							mFil = sFil;
@@ -2198,7 +2198,7 @@ namespace BriviRex
 						{
 							for (int i = 0; i < dataGridView1.Rows.Count; i++)
 							{
-								if ((double)isRequired[i] == -1 || (double)isRequired[i] >= sFil) { continue; }
+								if ((double)levels[i] == -1 || (double)levels[i] >= sFil) { continue; }
 								
 								double rat = ((double)amounts[i] + (double)startAmounts[i])/(double)ratio[i];
 								double rat2 = sFil - rat;
@@ -2220,30 +2220,28 @@ namespace BriviRex
 				return;
 			}
 			
-			double voyage, preceed;
-			voyage = 0;
-			preceed = 0;
+			double boughtValue, boughtVolume;
+			boughtValue = 0;
+			boughtVolume = 0;
 			
 			//start the data!
 			for (int i = 0; i < dataGridView1.Rows.Count; i++)
 			{
-				DataGridViewRow finalize = null;
-				
-				finalize = dataGridView1.Rows[i];
+				DataGridViewRow row = dataGridView1.Rows[i];
 				// Adding 0.5 before truncating to long rounds each non-negative amount to the
 				// nearest whole unit.
 				long sum  = (long)((double)amounts[i]+0.5);
 				
-				finalize.Cells[7].Value = absConvertToString(System.Convert.ToString(sum), 0);
+				row.Cells[7].Value = absConvertToString(System.Convert.ToString(sum), 0);
 				
 				//accumulate the value and mass used
-				voyage += sum*(double)vals[i];
-				preceed += sum*(double)vols[i];
+				boughtValue += sum*(double)vals[i];
+				boughtVolume += sum*(double)vols[i];
 			}
 			
 			//initialize the totals
-			textBox53.Text = absConvertToString(System.Convert.ToString(voyage+0.5), 0);
-			textBox52.Text = absConvertToString(System.Convert.ToString(preceed+0.5), 0);
+			textBox53.Text = absConvertToString(System.Convert.ToString(boughtValue+0.5), 0);
+			textBox52.Text = absConvertToString(System.Convert.ToString(boughtVolume+0.5), 0);
 			
 			double px;
 			int afl;
@@ -2279,11 +2277,11 @@ namespace BriviRex
 				//step 2: do it all again, but for percentages using the largest ratio detected as 100%
 				for (int i = 0; i < dataGridView1.Rows.Count; i++)
 				{
-					DataGridViewRow fixed1;
+					DataGridViewRow row;
 					double pN;
-					string printer;
+					string percent;
 					
-					fixed1 = dataGridView1.Rows[i];
+					row = dataGridView1.Rows[i];
 					pN = 100;
 					if (px != 0 && (double)advances[i] != -1 && afl != i)
 					{
@@ -2292,34 +2290,34 @@ namespace BriviRex
 					pN = (long)(pN*100)/100.0;
 					
 					//satisfaction
-					printer = absConvertToString(System.Convert.ToString(pN), 2);
-					printer = printer+"%";
+					percent = absConvertToString(System.Convert.ToString(pN), 2);
+					percent = percent+"%";
 					
-					fixed1.Cells[8].Value = printer;
+					row.Cells[8].Value = percent;
 				}
 			}
 			else
 			{
 				for (int i = 0; i < dataGridView1.Rows.Count; i++)
 				{
-					DataGridViewRow fixed1;
-					double cost, pN;
-					string printer;
+					DataGridViewRow row;
+					double total, pN;
+					string percent;
 					
-					fixed1  = dataGridView1.Rows[i];
-					cost = (double)startAmounts[i] + (double)amounts[i];
+					row  = dataGridView1.Rows[i];
+					total = (double)startAmounts[i] + (double)amounts[i];
 					pN = 100;
 					
 					if ((double)ratio[i] != 0)
 					{
-						pN = 100*cost/(double)ratio[i];
+						pN = 100*total/(double)ratio[i];
 					}
 					
 					pN = (long)(pN*100)/100.0;
-					printer = absConvertToString(System.Convert.ToString(pN), 2);
-					printer = printer+"%";
+					percent = absConvertToString(System.Convert.ToString(pN), 2);
+					percent = percent+"%";
 					
-					fixed1.Cells[8].Value = printer;
+					row.Cells[8].Value = percent;
 				}
 			}
 		}
