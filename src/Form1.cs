@@ -495,7 +495,7 @@ namespace BriviRex
 			this.textBox1.TabIndex = 64;
 			this.textBox1.Text = "2,000,000,000";
 			this.textBox1.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-			this.textBox1.Leave += new System.EventHandler(this.LostFocus);
+			this.textBox1.Leave += new System.EventHandler(this.LoseFocus);
 			this.textBox1.Enter += new System.EventHandler(this.GainFocus);
 			// 
 			// textBox51
@@ -512,7 +512,7 @@ namespace BriviRex
 			this.textBox51.TabIndex = 63;
 			this.textBox51.Text = "902,750";
 			this.textBox51.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-			this.textBox51.Leave += new System.EventHandler(this.LostFocus);
+			this.textBox51.Leave += new System.EventHandler(this.LoseFocus);
 			this.textBox51.Enter += new System.EventHandler(this.GainFocus);
 			// 
 			// label2
@@ -694,7 +694,7 @@ namespace BriviRex
 		{
 		}
 		
-		private void LostFocus(object sender, System.EventArgs e)
+		private void LoseFocus(object sender, System.EventArgs e)
 		{
 			string converted;
 			double converter;

@@ -191,7 +191,7 @@ namespace BriviRex
 			for (int i = 0; i < typed.Length; i++)
 			{
 				box.Text = typed[i];
-				Call(form, "LostFocus", box, EventArgs.Empty);
+				Call(form, "LoseFocus", box, EventArgs.Empty);
 				Assert.Equal(shown[i], box.Text);
 				Assert.Equal(marked[i], box.BackColor);
 			}
