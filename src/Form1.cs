@@ -1620,25 +1620,25 @@ namespace BriviRex
 			}
 			else if (comboBox1.Text.Equals("Priority"))
 			{
-				double mns, mm, mnx;
+				double mna, mnb, mn;
 				double cst, vl;
 				
-				mns = limitVal/costs;
-				mm = limitVol/vole;
+				mna = limitVal/costs;
+				mnb = limitVol/vole;
 
-				if (mns < mm)
+				if (mna < mnb)
 				{
-					mnx = mns;
+					mn = mna;
 				}
 				else
 				{
-					mnx = mm;
+					mn = mnb;
 				}
 				
 				cst = 0;
 				vl = 0;
 				
-				if (mnx >= 1)
+				if (mn >= 1)
 				{
 					//we can fill every order fully
 					for (int i = 0; i < amounts.Count; i++)
@@ -1757,17 +1757,17 @@ namespace BriviRex
 							needVol = needVol + (double)vols[i] * fill;
 						}
 						
-						double ca = (limitVal - cst)/needCost;
-						double bz = (limitVol - vl)/needVol;
+						double byIsk = (limitVal - cst)/needCost;
+						double bySpace = (limitVol - vl)/needVol;
 						double scale;
 						
-						if (ca < bz)
+						if (byIsk < bySpace)
 						{
-							scale = ca;
+							scale = byIsk;
 						}
 						else
 						{
-							scale = bz;
+							scale = bySpace;
 						}
 						
 						if (scale >= 1)
@@ -2003,31 +2003,31 @@ namespace BriviRex
 										break;
 									}
 									
-									double sp3, sp4, sp5, sp6;
+									double prevByIsk, prevBySpace, prevUse, iskRest;
 									
-									sp3 = iskLeft/prevTopCost;
-									sp4 = spaceLeft/prevTopVol;
+									prevByIsk = iskLeft/prevTopCost;
+									prevBySpace = spaceLeft/prevTopVol;
 									
-									if (sp3 < sp4)
+									if (prevByIsk < prevBySpace)
 									{
-										sp5 = sp3;
+										prevUse = prevByIsk;
 									}
 									else
 									{
-										sp5 = sp4;
+										prevUse = prevBySpace;
 									}
 									
-									// sp6 is the money still left after the previous top group
-									// takes the space-limited amount sp4 per ratio unit.
-									sp6 = iskLeft - sp4*prevTopCost;
+									// iskRest is the money still left after the previous top group
+									// takes the space-limited amount prevBySpace per ratio unit.
+									iskRest = iskLeft - prevBySpace*prevTopCost;
 									
 									double sEls;
 									// This solves two linear equations at once. The top group
 									// gives back s4 units per ratio and the rest gains sEls per
-									// ratio, so the extra spend is exactly sp6 and the extra
+									// ratio, so the extra spend is exactly iskRest and the extra
 									// volume is zero. The leftover money then goes into the lower
 									// groups without overfilling the hold.
-									sEls = sp6/prevRestCost/(1 - prevRestVol*prevTopCost/(prevTopVol*prevRestCost));
+									sEls = iskRest/prevRestCost/(1 - prevRestVol*prevTopCost/(prevTopVol*prevRestCost));
 									
 									double s4;
 									s4 = sEls*prevRestVol/prevTopVol;
@@ -2036,7 +2036,7 @@ namespace BriviRex
 									{
 										if ((double)bangs[i] >= lastB4)
 										{
-											amounts[i] = (double)amounts[i] + sp5*(double)ratio[i];
+											amounts[i] = (double)amounts[i] + prevUse*(double)ratio[i];
 										}
 									}
 									
@@ -2162,17 +2162,17 @@ namespace BriviRex
 							needVol = needVol + (double)vols[i] * fill;
 						}
 						
-						double ca = (limitVal - cst)/needCost;
-						double bz = (limitVol - vle)/needVol;
+						double byIsk = (limitVal - cst)/needCost;
+						double bySpace = (limitVol - vle)/needVol;
 						double scale;
 						
-						if (ca < bz)
+						if (byIsk < bySpace)
 						{
-							scale = ca;
+							scale = byIsk;
 						}
 						else
 						{
-							scale = bz;
+							scale = bySpace;
 						}
 						
 						if (scale >= 1)
